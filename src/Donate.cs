@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Donate : MonoBehaviour {
+    public ScreenshotController _takeScreenshot;
+    
+	void OnClick()
+	{
+	   StartCoroutine(_takeScreenshot.UploadScreenShot());
+	}
+}

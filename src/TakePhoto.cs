@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TakePhoto : MonoBehaviour {
+    public ScreenshotController _takeScreenshot;
+    
+	void OnClick()
+	{
+		_takeScreenshot.TakeTheShot();
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TwitterPIN_Cancel : MonoBehaviour {
+    public ScreenshotController _takeScreenshot;
+    
+	void OnClick()
+	{
+	  
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TwitterPIN_Done : MonoBehaviour {
+    public ScreenshotController _takeScreenshot;
+    public UILabel _pinLabel;
+
+	void OnClick()
+	{
+	   
+	}
+}
