@@ -1,0 +1,6 @@
+// CarAssetManager: only referenced as a type by Garage's cachedCarAssetManager.
+using UnityEngine;
+
+public class CarAssetManager : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+// Lines: only referenced as a type by CarBuilderController's _lines.
+using UnityEngine;
+
+public class Lines : MonoBehaviour
+{
+}
