@@ -5,6 +5,6 @@ public class TwitterPIN_Cancel : MonoBehaviour {
     
 	void OnClick()
 	{
-	  
+	  _takeScreenshot.TwitterPINCancelled();
 	}
 }

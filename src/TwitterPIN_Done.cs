@@ -6,6 +6,6 @@ public class TwitterPIN_Done : MonoBehaviour {
 
 	void OnClick()
 	{
-	   
+	   _takeScreenshot.TwitterPINEntered(_pinLabel.text);
 	}
 }
