@@ -51,7 +51,7 @@ public class Garage : MonoBehaviour
 		{
 			if (mainCar == null)
 			{
-				mainCar = GameObject.Find("Peugeot 208 Full");
+				mainCar = GameObject.Find("Tordavik 208 Full");
 			}
 			return mainCar;
 		}
@@ -74,7 +74,7 @@ public class Garage : MonoBehaviour
 	
 	void OnEnable()
 	{
-		GameObject go = GameObject.Find ("Peugeot 208 Full");
+		GameObject go = GameObject.Find ("Tordavik 208 Full");
 		
 		Transform[] allChildren = go.GetComponentsInChildren<Transform>();
 		foreach (Transform child in allChildren) {
