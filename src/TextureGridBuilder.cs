@@ -173,7 +173,7 @@ public class TextureGridBuilder : GridBuilder
         }
         else
         {
-            _startIndex = 0;
+            _startIndex = 1;
             _lengthFromStart = _cbc._textureMaterialNames.Count;
         }
     }
