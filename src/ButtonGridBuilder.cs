@@ -332,6 +332,7 @@ public class ButtonGridBuilder : GridBuilder
 	{
 		CarBuilderController.PartMesh mesh = part._currentPrefabs.Find(p => { return p.name == meshName; });
 		if (mesh != null) mesh.Destroys();
+		part._currentPrefabs.Remove(mesh);
 	}
 
 	//GoBack()
