@@ -175,6 +175,10 @@ public class ColourGridBuilder : GridBuilder
 			_paintBackground.gameObject.active = enable;
 		}
 
+		// Hand the button grid on to the swatches and the _Done button
+		foreach ( SetCarColour setCarColour in GetComponentsInChildren<SetCarColour>() )
+			setCarColour.buttonGrid = buttonGrid;
+
 		// Disable left/right buttons
 		buttonGrid.EnableRightArrow( false );
 		buttonGrid.EnableLeftArrow( false );
