@@ -198,12 +198,15 @@ namespace UnityEngine
 			for (float t = 0f; t < seconds - 1e-4f; t += Time.deltaTime)
 				RunFrame();
 			Stopwatch clock = Stopwatch.StartNew();
+			bool waited = false;
 			while (WWW.s_pending > 0 && clock.Elapsed.TotalSeconds < 15)
 			{
+				waited = true;
 				Thread.Sleep(5);
 				RunFrame();
 			}
-			RunFrame();
+			if (waited)
+				RunFrame();
 		}
 
 		// A new world: every object gone, the clock, prefs and assets cleared
