@@ -77,9 +77,7 @@ public class Player
 			Drag(words);
 		else if (words[0] == "type")
 			UICamera.Type(rest);
-		else if (words[0] == "wait" && float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
-		{ }
-		else
+		else if (words[0] != "wait" || !float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
 			Console.WriteLine(words[0] == "tap" ? "nothing to tap named " + rest : "commands: tap NAME, drag NAME DX [DY], type TEXT, wait SECONDS, quit");
 		PlayerLoop.Run(seconds);
 	}
@@ -186,19 +184,19 @@ public class Player
 		MakeMaterial("Original-Changeable Material", new Color(0.8f, 0.1f, 0.1f));
 		Material standard = MakeMaterial("Standard_Default-Changeable Material", Color.white);
 		foreach (string texture in Textures)
-			Resources.Register("Textures/" + texture, MakeMaterial(texture, Color.white));
+			MakeMaterial("Textures/" + texture, Color.white);
 		foreach (string wrap in Wraps)
-			Resources.Register("Wraps/" + wrap, MakeMaterial(wrap, Color.white));
+			MakeMaterial("Wraps/" + wrap, Color.white);
 		Resources.Register("Ears", Piece("Ears", null, standard));
 		foreach (string[] category in Categories)
 			for (int i = 1; i < category.Length; i++)
 				Resources.Register(Models + category[0] + " FBX/" + category[i], Piece(category[i], null, standard));
 	}
 
-	static Material MakeMaterial(string name, Color colour)
+	static Material MakeMaterial(string path, Color colour)
 	{
-		Material material = new Material() { name = name, color = colour };
-		Resources.Register(name, material);
+		Material material = new Material() { name = path.Substring(path.LastIndexOf('/') + 1), color = colour };
+		Resources.Register(path, material);
 		return material;
 	}
 
@@ -260,7 +258,7 @@ public class Player
 		Piece("Body", body, model);
 		Piece("Front Bumper", body, model);
 		Piece("Trunk", Piece("Back Bumper", body, model), model);
-		Node("Wheels", body).AddComponent<MeshRenderer>().sharedMaterials = new[] { MakeMaterial("Tyres", Color.white) };
+		Node("Wheels", body).AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material() { name = "Tyres" } };
 
 		cbc._car = car;
 		cbc._parts = new List<CarBuilderController.PartEntry>();

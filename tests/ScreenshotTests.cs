@@ -86,9 +86,10 @@ public class ScreenshotTests
 	}
 
 	[Fact]
-	public void AnUploadThatNothingTakesLogsItsError()
+	public void AnUploadThatNothingTakesLogsItsErrorAndTheDonationPageOpens()
 	{
-		Game.Start("http://127.0.0.1:" + Game.FreePort() + "/").Do("tap Save", "tap Take Photo", "tap Donate");
+		Game.Start("http://127.0.0.1:" + Game.FreePort() + "/").Do("tap Save", "tap Take Photo", "tap Donate", "tap Make A Donation");
 		Assert.Contains(Game.Log, line => line.StartsWith("Error: Upload failed: "));
+		Assert.Equal("http://www.justgiving.com/sample-donation-page", Application.lastOpenedURL);
 	}
 }
