@@ -171,7 +171,8 @@ namespace UnityEngine
 			Time.Advance();
 			foreach (GameObject go in GameObject.s_all.ToArray())
 				Awaken(go);
-			foreach (MonoBehaviour b in Behaviours())
+			List<MonoBehaviour> behaviours = Behaviours();
+			foreach (MonoBehaviour b in behaviours)
 			{
 				if (b.gameObject.live && b.enabled && !b._started)
 				{
@@ -181,12 +182,12 @@ namespace UnityEngine
 						b.StartCoroutine(routine);
 				}
 			}
-			foreach (MonoBehaviour b in Behaviours())
+			foreach (MonoBehaviour b in behaviours)
 				if (b._started && b.gameObject.live && b.enabled)
 					Call(b, "Update");
-			foreach (MonoBehaviour b in Behaviours())
+			foreach (MonoBehaviour b in behaviours)
 				b.Tick();
-			foreach (MonoBehaviour b in Behaviours())
+			foreach (MonoBehaviour b in behaviours)
 				if (b._started && b.gameObject.live && b.enabled)
 					Call(b, "LateUpdate");
 			FlushDestroyed();
