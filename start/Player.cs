@@ -71,8 +71,9 @@ public class Player
 		string[] words = line.Split(' ');
 		string rest = line.Substring(words[0].Length).Trim();
 		float seconds = 0.2f;
-		if (words[0] == "tap" && Touched(rest) != null)
-			UICamera.Tap(Touched(rest));
+		GameObject touched = Touched(rest);
+		if (words[0] == "tap" && touched != null)
+			UICamera.Tap(touched);
 		else if (words[0] == "drag" && words.Length > 2)
 			Drag(words);
 		else if (words[0] == "type")
@@ -88,13 +89,15 @@ public class Player
 		float dx, dy = 0f;
 		int n = words.Length;
 		string name = string.Join(" ", words, 1, n - 2);
-		if (Touched(name) == null && n > 3 && float.TryParse(words[n - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
+		GameObject touched = Touched(name);
+		if (touched == null && n > 3 && float.TryParse(words[n - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy))
 		{
 			name = string.Join(" ", words, 1, n - 3);
+			touched = Touched(name);
 			n--;
 		}
-		if (Touched(name) != null && float.TryParse(words[n - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dx))
-			UICamera.Drag(Touched(name), new Vector2(dx, dy));
+		if (touched != null && float.TryParse(words[n - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out dx))
+			UICamera.Drag(touched, new Vector2(dx, dy));
 		else
 			Console.WriteLine("nothing to drag named " + name);
 	}
