@@ -251,8 +251,11 @@ public class Player
 		RatingsController ratings = builder.AddComponent<RatingsController>();
 		builder.AddComponent<SetCarTexture>();
 
-		GameObject car = Node("Car", builder, 1.35f, 0f);
+		GameObject car = Node("Car", builder);
 		car.tag = "Car";
+		// Where the scene held the car: the place and size that ApplyMetaData, zoom out and Close put it back to
+		car.transform.localPosition = new Vector3(1.35f, 0f, -1.04f);
+		car.transform.localScale = new Vector3(1.7f, 1.7f, 1.7f);
 		car.AddComponent<Rotator>()._zoomCar = true;
 		car.AddComponent<Animation>();
 		// The model's own material, until the garage puts its own on

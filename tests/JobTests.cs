@@ -112,6 +112,7 @@ public class JobTests
 	public void TheCarTurnsByADragAndADoubleTapZoomsInAndOut()
 	{
 		Player player = Game.Start();
+		string placed = player.Get("placed");
 		float angle = float.Parse(player.Get("angle"));
 		player.Do("drag Scroll Bar Background 100");
 		Assert.InRange((angle - float.Parse(player.Get("angle")) + 360f) % 360f, 50f, 70f);
@@ -119,7 +120,7 @@ public class JobTests
 		Assert.StartsWith("scale 1.9", player.Get("placed"));
 		Assert.StartsWith("Dashboard Blurred", player.Get("background"));
 		player.Do("wait 1", "tap Scroll Bar Background", "tap Scroll Bar Background");
-		Assert.StartsWith("scale 1.7", player.Get("placed"));
+		Assert.Equal(placed, player.Get("placed"));
 		Assert.StartsWith("Dashboard at", player.Get("background"));
 	}
 

@@ -10,6 +10,7 @@ public class ScreenshotTests
 	public void TheSaveScreenSwitchesCamerasBackgroundsAndCollidersAndCloseSetsTheScaleBack()
 	{
 		Player player = Game.Start();
+		string placed = player.Get("placed");
 		player.Do("tap Save");
 		Assert.Equal("Save Camera", player.Get("screen"));
 		Assert.StartsWith("Pre-Share", player.Get("background"));
@@ -18,7 +19,7 @@ public class ScreenshotTests
 		player.Do("tap Close");
 		Assert.Equal("Dashboard Camera", player.Get("screen"));
 		Assert.StartsWith("Dashboard at", player.Get("background"));
-		Assert.StartsWith("scale 1.7", player.Get("placed"));
+		Assert.Equal(placed, player.Get("placed"));
 		Assert.NotNull(Player.Touched("Reset"));
 	}
 
