@@ -108,7 +108,7 @@ public class ButtonGridBuilder : GridBuilder
 		
 		foreach (CarBuilderController.PartMesh mesh in pe._prefabs)
 		{
-			bool contained = pe._currentPrefabs.Find(p => { return p.name == mesh.name; }) != null;
+			bool contained = mesh != null && pe._currentPrefabs.Find(p => { return p.name == mesh.name; }) != null;
 			if (contained) currentParts.Add(mesh.name);
 				
 			if (mesh == null)

@@ -277,7 +277,7 @@ public class CarBuilderController : MonoBehaviour {
 	{
 		foreach(PartEntry pe in _parts)
 		{
-			if(cat == "Assets/Resources/20TH Models/RIM FBX")
+			if(pe._category == cat && cat == "Assets/Resources/20TH Models/RIM FBX")
 			{
 				foreach(PartMesh pm in pe._currentPrefabs)
 				{

@@ -29,6 +29,8 @@ public class JobTests
 	public void APartIsFittedAndReplacedWithinItsCategory()
 	{
 		Player player = Game.Start();
+		CarBuilderController cbc = (CarBuilderController)Object.FindObjectOfType(typeof(CarBuilderController));
+		cbc._parts[3]._prefabs.Add(null);
 		player.Do("tap " + Rims);
 		Assert.Equal("ALLOYS_BIGWHEELS_ALLOYS1 | ALLOYS_SPORT_ALLOYS2 | ALLOYS_CLASSIC_ALLOYS3", player.Get("grid"));
 		Assert.Equal("heading-RIM", player.Get("heading"));
@@ -39,6 +41,11 @@ public class JobTests
 		Assert.Equal("ALLOYS_SPORT_ALLOYS2", player.Get("fitted"));
 		Assert.Null(GameObject.Find("ALLOYS_BIGWHEELS_ALLOYS1 Model"));
 		Assert.EndsWith("height 0.00", player.Get("placed"));
+		player.Do("tap Done", "tap " + Rims);
+		Assert.Equal("ALLOYS_BIGWHEELS_ALLOYS1 | ALLOYS_SPORT_ALLOYS2=ALLOYS_SPORT_ALLOYS2-down | ALLOYS_CLASSIC_ALLOYS3", player.Get("grid"));
+		player.Do("tap Done", "tap " + Kits, "tap Full kit 1");
+		cbc.RemoveRims(Rims);
+		Assert.Equal("Full kit 1", player.Get("fitted"));
 	}
 
 	[Fact]
