@@ -69,6 +69,7 @@ public class BootstrapControllerNew : MonoBehaviour {
                 case DebugPlatform.iPhone:
                     Debug.Log("Load UI_iPhone");
                     Application.LoadLevelAdditiveAsync("UI_iPhone");
+                    isIPhoneOrAndroid = true;
                     QualitySettings.antiAliasing = 8;
                     break;
                 case DebugPlatform.iPad:

@@ -42,6 +42,7 @@ public class ScreenshotController : MonoBehaviour
 
 	public void Reset()
 	{
+		Destroy(_photo);
 		_photo = null;
 		ShowSecondaryPanel(true);
 	}

@@ -45,7 +45,7 @@ public class Player
 	public static void Main(string[] args)
 	{
 		int upload = Array.IndexOf(args, "--upload");
-		Player player = new Player(Array.IndexOf(args, "--web") >= 0, upload >= 0 ? args[upload + 1] : "http://127.0.0.1:5080/");
+		Player player = new Player(Array.IndexOf(args, "--web") >= 0, upload >= 0 && upload + 1 < args.Length ? args[upload + 1] : "http://127.0.0.1:5080/");
 		player.Start();
 		player.Print();
 		string line;
