@@ -417,7 +417,6 @@ public class Player
 		done._takeScreenshot = shots;
 		done._pinLabel = pin.label;
 		Button<TwitterPIN_Cancel>("PIN Cancel", shots._twitterPinPanel)._takeScreenshot = shots;
-		shots._finalPanel.SetActiveRecursively(false);
 		shots._twitterPinPanel.SetActiveRecursively(false);
 
 		GameObject top = Node("Top Buttons", anchor, 0f, 22f);
@@ -436,6 +435,8 @@ public class Player
 			toggle._screenshotController = shots;
 			toggle._exemptFromDisable = new List<BoxCollider>();
 		}
+		// Held hidden with the buttons under it, as the scene saved it
+		shots._finalPanel.SetActiveRecursively(false);
 
 		// The top buttons: reset, help, main menu
 		Button<ResetCar>("Reset", top);
