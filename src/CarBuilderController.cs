@@ -79,7 +79,7 @@ public class CarBuilderController : MonoBehaviour {
 				lensColour = GameObject.FindGameObjectsWithTag("LEDs");
 				for (var i = 0; i < lensColour.Length; i++)
 				{
-					(lensColour[i].GetComponent("LensFlare") as LensFlare).enabled = true;
+					lensColour[i].GetComponent<LensFlare>().enabled = true;
 				}
 			}
 

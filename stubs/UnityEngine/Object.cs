@@ -179,11 +179,6 @@ namespace UnityEngine
 			return _components.Find(c => type.IsInstanceOfType(c) && !c._destroyed);
 		}
 
-		public Component GetComponent(string type)
-		{
-			return _components.Find(c => c.GetType().Name == type && !c._destroyed);
-		}
-
 		public T GetComponentInChildren<T>() where T : Component
 		{
 			T[] found = GetComponentsInChildren<T>();
@@ -275,7 +270,6 @@ namespace UnityEngine
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
-		public Component GetComponent(string type) { return gameObject.GetComponent(type); }
 		public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
