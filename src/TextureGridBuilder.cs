@@ -150,7 +150,7 @@ public class TextureGridBuilder : GridBuilder
         {
             List<string[]> list = TexturesToButtonList();
             CreateGrid(list, _buttonPrefab);
-            _grid.RepositionFunction = new System.Action(CustomGridReposition);
+            _grid.RepositionFunction = CustomGridReposition;
             _grid.Reposition();
         }
 	}
