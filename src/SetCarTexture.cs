@@ -64,7 +64,6 @@ public class SetCarTexture : MonoBehaviour {
                                     else if (customTexture)
                                     {
                                         mesh.materials[0] = matCopy[0];
-                                        mesh.materials[1] = mesh.materials[1];
                                     }
                                     else
                                         mesh.materials = matCopy;							
