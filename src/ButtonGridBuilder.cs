@@ -643,9 +643,9 @@ public class ButtonGridBuilder : GridBuilder
 		_cbc.LoadPart(car, part, part._prefabs.FindIndex(x => {if (x == null) return false; return x.name == name;}), category);
 	}
 	
-	private void OnHover(GameObject go, bool bo)
+	private void OnHover(GameObject go, bool isOver)
 	{	
-		if (!bo)
+		if (!isOver)
 		{
 			_hoverOffFrame = Time.frameCount;
 			foreach (ButtonGameObject go2 in _buttons)
