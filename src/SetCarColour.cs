@@ -233,7 +233,7 @@ public class SetCarColour : MonoBehaviour
 	
 	
 	
-		Transform [] mesh = mainCar.GetComponentsInChildren<Transform>();
+		Transform [] carBits = mainCar.GetComponentsInChildren<Transform>();
 	
 		Material[] myMaterials = new Material[2];
 	
@@ -247,7 +247,7 @@ public class SetCarColour : MonoBehaviour
 	
 		
 		
-		foreach(Transform t in mesh)
+		foreach(Transform t in carBits)
 		{
 			
 			
@@ -256,18 +256,18 @@ public class SetCarColour : MonoBehaviour
 			
 			if(t.tag == "Changeable")
 			{
-				Transform[] TR = t.GetComponentsInChildren<Transform>();
+				Transform[] finalChanges = t.GetComponentsInChildren<Transform>();
 				
 				
-				foreach(Transform trt in TR)
+				foreach(Transform fc in finalChanges)
 				{
 					
-					if(trt.tag == "Changeable")
+					if(fc.tag == "Changeable")
 					{
 				
-						MeshRenderer[] m = trt.GetComponentsInChildren<MeshRenderer>();
+						MeshRenderer[] meshRenderers = fc.GetComponentsInChildren<MeshRenderer>();
 		
-						foreach(MeshRenderer mr in m)
+						foreach(MeshRenderer mr in meshRenderers)
 						{
 					
 					
@@ -347,16 +347,16 @@ public class SetCarColour : MonoBehaviour
 				{
 					if(fc.tag == "Changeable")
 					{
-						MeshRenderer [] mr = fc.GetComponentsInChildren<MeshRenderer>();
-						foreach(MeshRenderer meshRenderers in mr)
+						MeshRenderer [] meshRenderers = fc.GetComponentsInChildren<MeshRenderer>();
+						foreach(MeshRenderer mr in meshRenderers)
 						{
-							if(meshRenderers.material.name.Contains("Changeable"))
+							if(mr.material.name.Contains("Changeable"))
 							{
 						
-								myMaterials[0] = meshRenderers.materials[0];
-								myMaterials[1] = meshRenderers.materials[0];
+								myMaterials[0] = mr.materials[0];
+								myMaterials[1] = mr.materials[0];
 						
-								meshRenderers.materials = myMaterials;
+								mr.materials = myMaterials;
 							}
 						}	
 						
@@ -378,7 +378,7 @@ public class SetCarColour : MonoBehaviour
 		
 		GameObject _car = GameObject.Find("Tordavik 208 Full");
 		
-		Material myM = Resources.Load("Original-Changeable Material") as Material;
+		Material originalMaterial = Resources.Load("Original-Changeable Material") as Material;
 		
 		Material[] myMaterials = new Material[2];
 		
@@ -398,16 +398,16 @@ public class SetCarColour : MonoBehaviour
 				{
 					if(fc.tag == "Changeable")
 					{
-						MeshRenderer [] mr = fc.GetComponentsInChildren<MeshRenderer>();
-						foreach(MeshRenderer meshRenderers in mr)
+						MeshRenderer [] meshRenderers = fc.GetComponentsInChildren<MeshRenderer>();
+						foreach(MeshRenderer mr in meshRenderers)
 						{
-							if(meshRenderers.material.name.Contains("Changeable"))
+							if(mr.material.name.Contains("Changeable"))
 							{
 						
-								myMaterials[0] = myM;
+								myMaterials[0] = originalMaterial;
 								myMaterials[1] = myMaterials[0];
 
-								meshRenderers.materials = myMaterials;
+								mr.materials = myMaterials;
 							}
 						}	
 						
@@ -526,10 +526,10 @@ public class SetCarColour : MonoBehaviour
 			
 			GameObject mainCar = GameObject.Find ("Tordavik 208 Full");
 			
-			Transform [] mesh = mainCar.GetComponentsInChildren<Transform>();
+			Transform [] carBits = mainCar.GetComponentsInChildren<Transform>();
 		
 			
-			foreach(Transform t in mesh)
+			foreach(Transform t in carBits)
 			{
 				
 				
@@ -539,9 +539,9 @@ public class SetCarColour : MonoBehaviour
 				if(t.tag == "Changeable")
 				{
 					
-					MeshRenderer[] m = t.GetComponentsInChildren<MeshRenderer>();
+					MeshRenderer[] meshRenderers = t.GetComponentsInChildren<MeshRenderer>();
 				
-					foreach(MeshRenderer mr in m)
+					foreach(MeshRenderer mr in meshRenderers)
 					{
 						
 						
